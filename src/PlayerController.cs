@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's control script; OnH4a switches it off and back on during the push.
+/// </summary>
+public class PlayerController : MonoBehaviour
+{
+}
