@@ -110,6 +110,19 @@ public class StudentScript : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A dead student's collider entering the FOVZone trigger is a body seen; a student's own
+    /// body does not count.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        KillScript body = other.GetComponentInParent<KillScript>();
+        if (FOVZone != null && body != null && body.isDead && body.Student != this)
+        {
+            NoticedBody();
+        }
+    }
+
     void NoticedBody()
     {
         if (ScaredOfMurder)

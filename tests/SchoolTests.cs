@@ -36,7 +36,7 @@ public class SchoolTests
     /// <summary>
     /// Lets the female student reach her locker, then presses F beside her.
     /// </summary>
-    internal static KillScript Kill()
+    static KillScript Kill()
     {
         KillScript kill = Get<KillScript>("FemaleStudent");
         Wait(4.5f);
@@ -279,5 +279,36 @@ public class SchoolTests
         Assert.Equal((6, 59), (clock.currentHour, clock.currentMinute));
         Wait(1);
         Assert.Equal((7, 0), (clock.currentHour, clock.currentMinute));
+    }
+
+    [Fact]
+    public void ScaredStudentWhoSeesTheBodyFreezesThenSprintsHome()
+    {
+        StudentScript male = Get<StudentScript>("MaleStudent");
+        Animation anims = male.GetComponent<Animation>();
+        Kill();
+        Wait(1.1f);
+        Assert.True(anims["idle_00"].enabled);
+        Assert.True(male.StudentMovement.isStopped);
+        Wait(4.9f);
+        Assert.False(anims["sprint_00"].enabled);
+        Wait(0.1f);
+        Assert.True(anims["sprint_00"].enabled);
+        Assert.False(male.StudentMovement.isStopped);
+        Assert.Equal(2.85f, male.StudentMovement.speed);
+        Assert.Equal(male.HomeSpot.position, male.StudentMovement.destination);
+        Assert.True(male.transform.position.x > 12);
+    }
+
+    [Fact]
+    public void StudentNotScaredOfMurderStaysWhereHeIs()
+    {
+        StudentScript male = Get<StudentScript>("MaleStudent");
+        male.ScaredOfMurder = false;
+        Kill();
+        Wait(7);
+        Assert.False(male.GetComponent<Animation>()["idle_00"].enabled);
+        Assert.False(male.StudentMovement.isStopped);
+        Assert.Equal(new Vector3(12, 0, 5), male.transform.position);
     }
 }
