@@ -38,7 +38,8 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static float Distance(Vector3 a, Vector3 b) => MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
+        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+        public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
@@ -326,7 +327,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         private static readonly List<(IEnumerator routine, float at)> waiting = new List<(IEnumerator, float)>();
-        private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        private static HashSet<(SphereCollider, SphereCollider)> touching = new HashSet<(SphereCollider, SphereCollider)>();
 
         /// <summary>
         /// The key is down for the next frame only.
@@ -357,10 +358,10 @@ namespace UnityEngine
                 script.Send("Start");
             }
             List<SphereCollider> spheres = Components<SphereCollider>().Where(c => c.enabled).ToList();
-            HashSet<(Collider, Collider)> now = spheres.SelectMany((a, i) => spheres.Skip(i + 1).Select(b => (a, b)))
+            HashSet<(SphereCollider, SphereCollider)> now = spheres.SelectMany((a, i) => spheres.Skip(i + 1).Select(b => (a, b)))
                 .Where(p => p.a.gameObject != p.b.gameObject && (p.a.isTrigger || p.b.isTrigger)
                     && Vector3.Distance(p.a.transform.position, p.b.transform.position) < p.a.radius + p.b.radius)
-                .Select(p => ((Collider)p.a, (Collider)p.b)).ToHashSet();
+                .ToHashSet();
             foreach ((Collider a, Collider b) in now.Except(touching).ToList())
             {
                 Touch("OnTriggerEnter", a, b);
