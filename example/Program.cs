@@ -20,10 +20,7 @@ for (string line; (line = Console.ReadLine()) != null;)
                 Engine.Press(Enum.TryParse(words[1], true, out KeyCode key) ? key : throw new ArgumentException("No key " + words[1]));
                 break;
             case ("wait", 2):
-                for (float left = Number(words[1]); left > 0.05f; left -= 0.1f)
-                {
-                    Engine.Frame(0.1f);
-                }
+                School.Wait(Number(words[1]));
                 break;
             case ("where", 2):
                 Transform place = Named(words[1]).transform;
@@ -48,6 +45,17 @@ static float Number(string text) => float.TryParse(text, out float number) ? num
 /// </summary>
 public static class School
 {
+    /// <summary>
+    /// Runs the frames of 0.1 s that fill the given time.
+    /// </summary>
+    public static void Wait(float seconds)
+    {
+        for (float left = seconds; left > 0.05f; left -= 0.1f)
+        {
+            Engine.Frame(0.1f);
+        }
+    }
+
     public static void Build()
     {
         GameObject Make(string name, float x, float y, float z, Transform parent = null)

@@ -17,13 +17,7 @@ public class SchoolTests
 
     static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
-    static void Wait(float seconds)
-    {
-        for (float left = seconds; left > 0.05f; left -= 0.1f)
-        {
-            Engine.Frame(0.1f);
-        }
-    }
+    static void Wait(float seconds) => School.Wait(seconds);
 
     static void Press(KeyCode key)
     {
