@@ -21,7 +21,8 @@ public class OnH4a : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
-        if (collider.CompareTag("Player"))
+        // A disabled script still hears of triggers, so it checks that it is on before it pushes
+        if (enabled && collider.CompareTag("Player"))
         {
             // Start the coroutine to disable scripts and play animations
             StartCoroutine(OnH3());

@@ -126,6 +126,9 @@ public class SchoolTests
         Move("Yandere", 0, 0);
         Wait(0.1f);
         Assert.False(push.enabled);
+        Move("Yandere", 0, -9);
+        Wait(0.1f);
+        Assert.True(player.enabled);
     }
 
     [Fact]
