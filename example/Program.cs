@@ -185,7 +185,7 @@ public static class School
 
         StudentScript council = Student("CouncilStudent", 0, -10);
         Sphere(council.gameObject, 1, true);
-        OnH4a push = council.gameObject.AddComponent<OnH4a>();
+        PushOnContact push = council.gameObject.AddComponent<PushOnContact>();
         push.NPC = council.gameObject;
         push.Player = yandere;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's control script; OnH4a switches it off and back on during the push.
+/// The player's control script; PushOnContact switches it off and back on during the push.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {

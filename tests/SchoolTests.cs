@@ -106,7 +106,7 @@ public class SchoolTests
     [Fact]
     public void CouncilStudentPushesThePlayerAway()
     {
-        OnH4a push = Get<OnH4a>("CouncilStudent");
+        PushOnContact push = Get<PushOnContact>("CouncilStudent");
         StudentScript council = push.GetComponent<StudentScript>();
         PlayerController player = Get<PlayerController>("Yandere");
         Wait(0.1f);

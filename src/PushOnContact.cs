@@ -5,7 +5,7 @@ using System.Collections;
 /// Pushes the player away on contact: both sides' scripts are paused for one second while the push
 /// and dodge animations play.
 /// </summary>
-public class OnH4a : MonoBehaviour
+public class PushOnContact : MonoBehaviour
 {
     public GameObject NPC; // The NPC to be animated
     public GameObject Player;
@@ -61,7 +61,7 @@ public class OnH4a : MonoBehaviour
         if (collider.CompareTag("Player"))
         {
             // Disable this script when leaving the collider
-            NPC.GetComponent<OnH4a>().enabled = false;
+            NPC.GetComponent<PushOnContact>().enabled = false;
         }
     }
 }
