@@ -25,11 +25,11 @@ public class PushOnContact : MonoBehaviour
         if (enabled && collider.CompareTag("Player"))
         {
             // Start the coroutine to disable scripts and play animations
-            StartCoroutine(OnH3());
+            StartCoroutine(PushPlayer());
         }
     }
 
-    IEnumerator OnH3()
+    IEnumerator PushPlayer()
     {
         // Disable scripts for both NPC and player
         Player.GetComponent<PlayerController>().enabled = false;
